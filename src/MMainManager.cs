@@ -83,9 +83,8 @@ public class MMainManager : MonoBehaviour
 
 	public void DespawnGift(){
 		if(spawnedGift != null){
-			// Cancels every pending Invoke on this component, including the decay, eating and
-			// sleeping ticks, not just the gift activation.
-			CancelInvoke();
+			// Cancels only the gift's pending activation; the decay, eating and sleeping ticks go on.
+			CancelInvoke("lateGiftActivation");
 
 			LeanPool.Despawn(spawnedGift, 0f);
 			spawnedGift = null;
