@@ -95,12 +95,13 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
+            float nearest = float.PositiveInfinity;
             foreach (Collider c in Player.Active<Collider>())
             {
                 float d = c.Entry(origin, direction.normalized);
-                if (d > 0f && d <= maxDistance)
+                if (d > 0f && d <= maxDistance && d < nearest)
                 {
-                    maxDistance = d;
+                    nearest = d;
                     hitInfo.collider = c;
                 }
             }
