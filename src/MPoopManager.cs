@@ -44,9 +44,8 @@ public class MPoopManager : MonoBehaviour {
 		}
 		oldDate = DateTime.Parse(oldDateString);
 		currentDate = DateTime.Now;
-		// Only the minute fields are compared, so hours and days are ignored: 10:58 to 11:03 gives
-		// 55 after Math.Abs.
-		minutes = currentDate.Minute - oldDate.Minute;
+		// Whole minutes between the two dates, so 10:58 to 11:03 gives 5.
+		minutes = (int)(currentDate - oldDate).TotalMinutes;
 
 		int value = Math.Abs(minutes);
 		Debug.Log("Minutes Elapsed: " + value);
@@ -61,8 +60,8 @@ public class MPoopManager : MonoBehaviour {
 
     private void spawnPopAtIntervals(){
         if (poopCount < maxPoop){
-			// Range on ints excludes its upper bound, so the last spawn point is never chosen.
-			Vector3 popPosition = poopSpawnPositions[UnityEngine.Random.Range(0, poopSpawnPositions.Length - 1)].transform.position;
+			// Range on ints excludes its upper bound, so Length picks among all the spawn points.
+			Vector3 popPosition = poopSpawnPositions[UnityEngine.Random.Range(0, poopSpawnPositions.Length)].transform.position;
 			LeanPool.Spawn(poopPrefab, popPosition, Quaternion.identity);
 			poopCount++;
 		}

@@ -85,13 +85,10 @@ public class MSkinManager : MonoBehaviour {
 			PlayerPrefs.SetInt(KittyConstants.ACTIVE_SKIN, activeSkinIndex);
 		}else{
             if(state == 1){
-                // Activating an already unlocked skin only takes effect when skin 0 is the saved
-                // active skin.
-                if(activeSkin == 0){
-                    unlockButtonLabel.text = "ACTIVE";
-                    activeSkinIndex = currentSelectedSkinIndex;
-					PlayerPrefs.SetInt(KittyConstants.ACTIVE_SKIN, activeSkinIndex);
-                }
+                // An already unlocked skin is activated whichever skin was active before.
+                unlockButtonLabel.text = "ACTIVE";
+                activeSkinIndex = currentSelectedSkinIndex;
+				PlayerPrefs.SetInt(KittyConstants.ACTIVE_SKIN, activeSkinIndex);
             }else if(totalStars >= 500){
                 unlockButtonLabel.text = "ACTIVE";
                 OnUnlockComplete();
