@@ -247,6 +247,7 @@ namespace UnityEngine
             }
             g.mComponents.ForEach(c => c.mDestroyed = true);
             g.mDestroyed = true;
+            g.mActive = false;
             sObjects.Remove(g);
         }
 

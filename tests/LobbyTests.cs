@@ -115,6 +115,6 @@ public class LobbyTests
         game.Run("click NavigationManager.NavToLaunch", "wait 0.1");
         Assert.Equal(1, Application.loadedLevel);
         Assert.True(GameObject.Find("Promo"));
-        Assert.Single(Player.Objects.Where(g => g.name == "Managers"));
+        Assert.Single(Player.Objects, g => g.name == "Managers");
     }
 }
