@@ -244,6 +244,8 @@ namespace UnityEngine
                 if (b.mAwoken) Send(b, "OnDestroy");
                 b.mDestroyed = true;
                 sBehaviours.Remove(b);
+                sInvokes.RemoveAll(c => c.Owner == (object)b);
+                sRoutines.RemoveAll(r => r.Owner == (object)b);
             }
             g.mComponents.ForEach(c => c.mDestroyed = true);
             g.mDestroyed = true;
@@ -339,12 +341,11 @@ namespace UnityEngine
                 if (c.Due > Now + 1e-4 || !sInvokes.Contains(c)) continue;
                 if (c.Rate > 0f) c.Due += c.Rate;
                 else sInvokes.Remove(c);
-                if (!c.Owner.mDestroyed) Send(c.Owner, c.Method);
+                Send(c.Owner, c.Method);
             }
             foreach (Routine r in sRoutines.ToList())
             {
-                if (r.Owner.mDestroyed) sRoutines.Remove(r);
-                else if (r.Frame < sFrame && !(r.Wait is WWW w && !w.isDone) && !(r.Wait is AsyncOperation a && !a.isDone)) Step(r);
+                if (r.Frame < sFrame && !(r.Wait is WWW w && !w.isDone) && !(r.Wait is AsyncOperation a && !a.isDone)) Step(r);
             }
             Input.EndFrame();
             if (sPending != null)
