@@ -115,7 +115,7 @@ namespace UnityEngine
         internal static void Simulate()
         {
             foreach (Rigidbody r in Player.Active<Rigidbody>()) r.Step();
-            List<Collider> all = Player.Active<Collider>().ToList();
+            List<Collider> all = Player.Active<Collider>();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
             {

@@ -196,7 +196,7 @@ namespace UnityEngine
 
         public static void AddScene(int level, Action build) => sScenes[level] = build;
 
-        internal static IEnumerable<T> Active<T>() => sObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.mComponents).OfType<T>().ToList();
+        internal static List<T> Active<T>() => sObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.mComponents).OfType<T>().ToList();
 
         internal static AsyncOperation Schedule(int level)
         {
