@@ -124,6 +124,10 @@ public class CrossPromo : MonoBehaviour {
 		WWW www = new WWW(thumbURL);
 		print ("loading thumb image "+www.progress);
 		yield return www;
+		// A failed download leaves the promo hidden.
+		if(www.error != null){
+			yield break;
+		}
 		print ("thumb done loading.. setting now");
 		GameObject.Find("PromoImage").GetComponent<RawImage>().texture = www.texture;
 		// Made visible only after the thumbnail is set.

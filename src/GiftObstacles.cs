@@ -9,7 +9,7 @@ public class GiftObstacles : MonoBehaviour {
 
     /// <summary>
     /// Runs on each pool spawn. The integer Range(0, 2) gives 0 or 1, so the power-up shows half
-    /// the time.
+    /// the time, a reused obstacle's included.
     /// </summary>
     private void OnEnable()
     {
@@ -18,6 +18,10 @@ public class GiftObstacles : MonoBehaviour {
         if(giftRand == 0)
         {
             powerUp.SetActive(true);
+        }
+        else
+        {
+            powerUp.SetActive(false);
         }
     }
 

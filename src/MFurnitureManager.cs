@@ -90,15 +90,15 @@ public class MFurnitureManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Costs a fixed 500 points, so 620 points leaves 120. An already bought item plays the
-    /// insufficient sound and costs nothing.
+    /// Costs a fixed 500 points, so 620 points leaves 120. An already bought item, item 0 among
+    /// them, plays the insufficient sound and costs nothing.
     /// </summary>
     public void UnlockItem(int index)
     {
         int currentPoints = PlayerPrefs.GetInt(KittyConstants.POINTS_SAVE, 0);
         int unlocked = PlayerPrefs.GetInt(KittyConstants.PROPS_UNLOCK_KEY + index, 0);
 
-        if (currentPoints >= 500 && unlocked == 0)
+        if (currentPoints >= 500 && unlocked == 0 && index != 0)
         {
             currentPoints -= 500;
             PlayerPrefs.SetInt(KittyConstants.POINTS_SAVE, currentPoints);

@@ -56,6 +56,8 @@ public class RoomTests
         Assert.Equal(new[] { "Bought", "500" }, new[] { Game.Text("PropPrice0"), Game.Text("PropPrice2") });
         Assert.Equal(Color.white, Game.Tint("PropButton2"));
 
+        game.Run("click MFurnitureManager.UnlockItem 0");
+        Assert.Equal(620, Points);
         game.Run("click MFurnitureManager.UnlockItem 2");
         Assert.Equal(120, Points);
         Assert.True(Game.Get("Prop2").activeSelf);
@@ -64,7 +66,7 @@ public class RoomTests
         Assert.Equal(1, game.Count("FurnitureManager plays purchase"));
 
         game.Run("click MFurnitureManager.UnlockItem 1", "click MFurnitureManager.UnlockItem 2");
-        Assert.Equal(2, game.Count("FurnitureManager plays insufficient"));
+        Assert.Equal(3, game.Count("FurnitureManager plays insufficient"));
         Assert.Equal(120, Points);
         Assert.False(Game.Get("Prop1").activeSelf);
 
