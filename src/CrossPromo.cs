@@ -73,7 +73,7 @@ public class CrossPromo : MonoBehaviour {
 	void ProcessGames(XmlNodeList nodes){
 		// The float Range includes both ends, so flooring gives 1, 2 or 3; only games with those
 		// ids can be shown.
-		double randomNum = Math.Floor((double)UnityEngine.Random.Range(1f, 3.99f));
+		double randomNum = Math.Floor(UnityEngine.Random.Range(1f, 3.99f));
 		foreach(XmlNode node in nodes){
 			if(randomNum == Convert.ToInt16(node.Attributes.GetNamedItem("id").Value)){
 				promoText = node.SelectSingleNode("promoText").InnerText;
@@ -105,7 +105,7 @@ public class CrossPromo : MonoBehaviour {
 		if(promoList.Count > 0){
 			// Picks 1 to Count-1 after flooring and compares with ids, not list positions; a
 			// single entry only matches id 1.
-			double randomNum = Math.Floor((double)UnityEngine.Random.Range(1f, promoList.Count));
+			double randomNum = Math.Floor(UnityEngine.Random.Range(1f, promoList.Count));
 			foreach(PromoModel model in promoList){
 				Debug.Log(randomNum + " == " + model.id);
 				if(randomNum == model.id){
