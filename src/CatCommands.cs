@@ -32,7 +32,7 @@ public class CatCommands : MonoBehaviour {
 
     private Rigidbody mRigidBody;
 
-    private string mLayerMask;
+    private string mTargetTag;
 
     private void Awake()
     {
@@ -78,7 +78,7 @@ public class CatCommands : MonoBehaviour {
         // chosen by the command, not by distance to the target.
         if (Physics.Raycast(transform.position, fwd, out RaycastHit hit, 3f))
         {
-            if (hit.collider.gameObject.tag.Equals(mLayerMask))
+            if (hit.collider.gameObject.tag.Equals(mTargetTag))
             {
                 onArriveAtDestination();
                 target = null;
@@ -91,7 +91,7 @@ public class CatCommands : MonoBehaviour {
         // Repeating the current command is ignored, so the walk is not restarted.
         if (currentAction == EAction.FEED) return;
 
-        mLayerMask = "FoodCon";
+        mTargetTag = "FoodCon";
 
         mAnimation.SetBool("isSleeping", false);
         mAnimation.SetBool("isMoving", true);
@@ -102,7 +102,7 @@ public class CatCommands : MonoBehaviour {
     public void DoSleep()
     {
         if (currentAction == EAction.SLEEP) return;
-        mLayerMask = "SleepCon";
+        mTargetTag = "SleepCon";
 
         mAnimation.SetBool("isEating", false);
         mAnimation.SetBool("isMoving", true);
@@ -121,7 +121,7 @@ public class CatCommands : MonoBehaviour {
             MMainManager.Instance.SetSleeping(false);
         }
 
-        mLayerMask = "StartCon";
+        mTargetTag = "StartCon";
 
         mAnimation.SetBool("isEating", false);
         mAnimation.SetBool("isSleeping", false);
